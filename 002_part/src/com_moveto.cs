@@ -1,0 +1,85 @@
+using UnityEngine;
+
+/// <summary>
+/// Eases world position, or local scale when ismoveto is false, toward desPostion over fftime
+/// seconds, then removes itself.
+/// </summary>
+public class com_moveto : MonoBehaviour {
+
+public Vector3 desPostion;
+public float fftime;
+Vector3 srcPostion;
+Vector3 deltaVection;
+float frameCount;
+float frameSum;
+bool moveFlag;
+bool ismoveto = true;
+// Use this for initialization
+void Start () {
+	single = this;
+	if(ismoveto){
+		// The start value is read in Start, so any movement between AddComponent and the first
+		// frame becomes the starting point.
+		srcPostion = transform.position;
+	}else{
+		srcPostion = transform.localScale;
+	}
+	deltaVection = desPostion  - srcPostion;
+	initMoveToFunc(fftime);
+}
+	
+// Update is called once per frame
+void Update () {
+	updateMoveToFunc();
+}
+	
+public static void InitMoveTo(GameObject g, Vector3 endPostion, float time)
+{
+	com_moveto m =  g.AddComponent<com_moveto>();
+	m.desPostion = endPostion;
+	m.fftime = time;
+	m. ismoveto = true;
+}    
+	public static void InitScaleTo(GameObject g, Vector3 endPostion, float time)
+{
+	com_moveto m =  g.AddComponent<com_moveto>();
+	m.desPostion = endPostion;
+	m.fftime = time;
+	m. ismoveto = false;
+} 
+
+private void initMoveToFunc(float time)
+{
+	frameCount = 0;
+	frameSum = time;
+	moveFlag = true;
+}
+void updateMoveToFunc()
+{
+	if(moveFlag == false)
+		return;
+	frameCount += Time.deltaTime;
+	// Clamping to frameSum gives p exactly 1 and the target value on the last frame; a zero time
+	// makes frameCount reach it at once.
+	if(frameCount >= frameSum)
+	{
+		frameCount = frameSum;
+		moveFlag = false;
+		//此处需要消耗这个对象
+		Destroy(single);
+	}
+	float f = CubicEaseOut(frameCount / frameSum) ;
+	if(ismoveto){
+		transform.position = srcPostion + deltaVection * f;
+	}else{
+		transform.localScale = srcPostion + deltaVection * f;
+	}
+}
+
+public static float CubicEaseOut(float p)
+{
+	float f = p - 1;
+	return (f * f * f + 1);
+}
+private com_moveto single;
+}
