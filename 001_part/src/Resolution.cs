@@ -4,6 +4,9 @@ using UnityEngine;
 [System.Serializable]
 public partial class Resolution : MonoBehaviour
 {
+	public int screenWidth;
+	public int screenHeight;
+
 	public Resolution()
 	{
 		screenWidth  = 800;
