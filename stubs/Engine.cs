@@ -82,6 +82,8 @@ namespace UnityEngine
 			{
 				if (go.transform.parent == null) AwakeTree(go);
 			}
+			// What the new scene's objects destroyed in Awake goes before their Start.
+			foreach (Timed t in Due(destroys)) DestroyNow(t.target);
 		}
 
 		public static void LoadScene(int index) { LoadScene(sceneNames[index]); }
@@ -91,6 +93,18 @@ namespace UnityEngine
 
 		// Sets the pointer and the held keys for the frames that follow.
 		public static void SetInput(Vector3 pointer, bool pressed, params KeyCode[] keys) { Input.Set(pointer, pressed, keys); }
+
+		// The sprites that a player would see: active, renderer and sprite enabled, alpha above 0.
+		public static List<exSprite> Sprites()
+		{
+			List<exSprite> found = new List<exSprite>();
+			foreach (GameObject go in objects)
+			{
+				exSprite s = go.GetComponent<exSprite>();
+				if (s != null && s.isActiveAndEnabled && go.renderer != null && go.renderer.enabled && s.color.a > 0 && s.GetCurrentElement() != null) found.Add(s);
+			}
+			return found;
+		}
 
 		// Runs one frame that lasts `step` seconds of real time.
 		public static void Step(float step)
@@ -167,8 +181,12 @@ namespace UnityEngine
 			if (obj is GameObject go)
 			{
 				foreach (Transform child in go.transform) DestroyNow(child.gameObject);
-				foreach (Component c in go.components.ToArray()) DestroyNow(c);
+				foreach (Component c in go.components.ToArray())
+				{
+					if (!(c is Transform)) DestroyNow(c);
+				}
 				go.transform.SetParentLocal(null);
+				go.transform.destroyed = true;
 				objects.Remove(go);
 			}
 			else if (obj is Component c)
