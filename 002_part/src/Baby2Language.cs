@@ -581,23 +581,21 @@ public class Baby2Cache : MonoBehaviour
         string url = (string)readFileRang.Current;
 
         if (string.IsNullOrEmpty (url)) {
-            // Continues through DownLoadTexture, so the rest of the list is handled by the caching
-            // loader.
-            DownLoadTexture (complete);
+            DownloadToLoadNoCache (complete);
             return;
         }
 
         string fileName = convertMD5FileName (url);
         var localName = localPath + fileName;
         if (System.IO.File.Exists (localName)) {
-            DownLoadTexture (complete);
+            DownloadToLoadNoCache (complete);
         } else {
             DownLoadTexture (url, (result, texture2D) => {
                 if (result) {
                     Debug.Log ("download:" + url);
                     SaveTexture2DToLocal (localName, texture2D);
                 }
-                DownLoadTexture (complete);
+                DownloadToLoadNoCache (complete);
             });
         }
     }

@@ -25,8 +25,6 @@ public class UtilInfo  {
 			case SystemLanguage.Catalan:
         language = "ca";
 				break;
-			// Only this plain Chinese value maps to "zh"; ChineseSimplified at the bottom maps to
-			// "en", so the two settings give different codes.
 			case SystemLanguage.Chinese:
         language = "zh";
 				break;
@@ -48,10 +46,8 @@ public class UtilInfo  {
 			case SystemLanguage.Faroese:
         language = "fo";
 				break;
-			// This returns "fu", not the code the other Finnish-independent entries would suggest;
-			// anything matching on the result must use "fu" as it stands.
 			case SystemLanguage.Finnish:
-        language = "fu";
+        language = "fi";
 				break;
 			case SystemLanguage.French:
         language = "fr";
@@ -134,7 +130,7 @@ public class UtilInfo  {
         language = "vi";
 				break;
 			case SystemLanguage.ChineseSimplified:
-        language = "en";
+        language = "zh";
 				break;
 			}
 			return language;

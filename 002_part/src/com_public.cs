@@ -369,6 +369,13 @@ public class com_public
 	}
 	public static void InitPauseView()
 	{
+		GameObject groot = getCommonRoot();
+		GameObject pview = getCommonPauseView();
+		com_pause_main pack = pview.GetComponent<com_pause_main>();
+		pview.transform.parent = groot.transform;
+
+		if (pack != null)
+			pack.OnEventEnable();
 	}
 	private static GameObject common_Score = null;
 	private static GameObject getCommonScore()
