@@ -14,42 +14,49 @@ public static class Program
 
 	public static void Main(string[] args)
 	{
+		Start(args);
+		string line;
+		while (!Host.QuitRequested && (line = Console.ReadLine()) != null) Command(line);
+	}
+
+	public static void Start(string[] args)
+	{
 		Host.Reset();
 		if (args.Length > 0) Host.Platform = Enum.Parse<RuntimePlatform>(args[0]);
 		if (args.Length > 1) Host.Language = Enum.Parse<SystemLanguage>(args[1]);
 		Scenes.Register();
 		Host.LoadScene(0);
-		string line;
-		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+	}
+
+	public static void Command(string line)
+	{
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return;
+		float[] n = Array.ConvertAll(words[1..], w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0);
+		switch (words[0])
 		{
-			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0) continue;
-			float[] n = Array.ConvertAll(words[1..], w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0);
-			switch (words[0])
-			{
-			case "wait":
-				for (int i = 0; i < Math.Round(n[0] / Step); i++) Frame(pointer, false);
-				break;
-			case "click":
-				Frame(new Vector3(n[0], n[1], 0), true);
-				Frame(pointer, false);
-				break;
-			case "drag":
-				Frame(new Vector3(n[0], n[1], 0), true);
-				Frame(new Vector3(n[2], n[3], 0), true);
-				Frame(pointer, false);
-				break;
-			case "key":
-				Frame(pointer, false, Enum.Parse<KeyCode>(words[1]));
-				Frame(pointer, false);
-				break;
-			case "show":
-				Show();
-				break;
-			default:
-				Console.WriteLine("commands: wait S | click X Y | drag X1 Y1 X2 Y2 | key NAME | show");
-				break;
-			}
+		case "wait":
+			for (int i = 0; i < Math.Round(n[0] / Step); i++) Frame(pointer, false);
+			break;
+		case "click":
+			Frame(new Vector3(n[0], n[1], 0), true);
+			Frame(pointer, false);
+			break;
+		case "drag":
+			Frame(new Vector3(n[0], n[1], 0), true);
+			Frame(new Vector3(n[2], n[3], 0), true);
+			Frame(pointer, false);
+			break;
+		case "key":
+			Frame(pointer, false, Enum.Parse<KeyCode>(words[1]));
+			Frame(pointer, false);
+			break;
+		case "show":
+			Show();
+			break;
+		default:
+			Console.WriteLine("commands: wait S | click X Y | drag X1 Y1 X2 Y2 | key NAME | show");
+			break;
 		}
 	}
 
