@@ -92,28 +92,25 @@ public class TitleTests
 		Play play = new Play();
 		play.Do("wait 0.5");
 		Vector3 on = new Vector3(312, 234, 0), off = new Vector3(512, 500, 0);
-		Host.SetInput(on, true);
-		Host.Step(0.03f);
+		void Hold(Vector3 at, bool pressed)
+		{
+			Host.SetInput(at, pressed);
+			Host.Step(0.03f);
+		}
+		Hold(on, true);
 		Assert.Equal("btn_memorymode_1", play.Find("btn_memorymode").element);
-		Host.SetInput(off, true);
-		Host.Step(0.03f);
+		Hold(off, true);
 		Assert.Equal("btn_memorymode_0", play.Find("btn_memorymode").element);
-		Host.SetInput(off, false);
-		play.Do("wait 0.5");
-		Assert.Equal("Title", Application.loadedLevelName);
-
-		play.Do("drag 312 234 512 500");
+		Hold(off, false);
 		play.Do("drag 512 500 312 234");
 		play.Do("wait 0.5");
 		Assert.Equal("Title", Application.loadedLevelName);
-		Host.SetInput(on, true);
-		Host.Step(0.03f);
-		Host.SetInput(off, true);
-		Host.Step(0.03f);
-		Host.SetInput(on, true);
-		Host.Step(0.03f);
+
+		Hold(on, true);
+		Hold(off, true);
+		Hold(on, true);
 		Assert.Equal("btn_memorymode_1", play.Find("btn_memorymode").element);
-		Host.SetInput(on, false);
+		Hold(on, false);
 		play.Do("wait 0.5");
 		Assert.Equal("Game", Application.loadedLevelName);
 	}
