@@ -178,7 +178,7 @@ public static class Scenes
 		AnimationClip clip = new AnimationClip { name = go.name, length = length };
 		if (endEvent != null) clip.AddEvent(new AnimationEvent { time = length, functionName = endEvent });
 		Animation animation = go.AddComponent<Animation>();
-		animation.AddClip(clip, clip.name);
+		animation.clip = clip;
 		animation.playAutomatically = playAutomatically;
 		return clip;
 	}

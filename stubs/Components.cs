@@ -8,9 +8,7 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
+		Depth = 3
 	}
 
 	public class Camera : Behaviour
@@ -100,9 +98,7 @@ namespace UnityEngine
 				far = Math.Min(far, Math.Max(t1, t2));
 			}
 			if (far < near) return false;
-			hitInfo.point = transform.TransformPoint(o + d * near);
-			hitInfo.distance = (hitInfo.point - ray.origin).magnitude;
-			hitInfo.collider = this;
+			hitInfo.distance = (transform.TransformPoint(o + d * near) - ray.origin).magnitude;
 			return hitInfo.distance <= maxDistance;
 		}
 	}
@@ -176,7 +172,6 @@ namespace UnityEngine
 	// Plays clips in game time, sending each event to this object when its time passes.
 	public class Animation : Behaviour
 	{
-		Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		AnimationClip current;
 		float time;
 
@@ -185,26 +180,17 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return current != null; } }
 
-		public void AddClip(AnimationClip clip, string newName)
+		public bool Play()
 		{
-			clips[newName] = clip;
-			if (this.clip == null) this.clip = clip;
-		}
-
-		public bool Play() { return Play(clip); }
-		public bool Play(string name) { return clips.TryGetValue(name, out AnimationClip c) && Play(c); }
-
-		bool Play(AnimationClip c)
-		{
-			current = c;
+			current = clip;
 			// Just below zero, so an event at time 0 fires on the first frame.
 			time = -1e-4f;
-			return c != null;
+			return clip != null;
 		}
 
 		void Awake()
 		{
-			if (playAutomatically) Play(clip);
+			if (playAutomatically) Play();
 		}
 
 		void Update()

@@ -241,7 +241,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Backspace = 8,
 		Escape = 27
 	}
@@ -334,14 +333,12 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-
 		// An AudioClip from path.wav, or an asset such as an atlas from path.json of its fields; null where there is none.
 		public static Object Load(string path, Type type)
 		{
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path) + (type == typeof(AudioClip) ? ".wav" : ".json");
-			if (loaded.TryGetValue(file, out Object asset)) return asset;
 			if (!File.Exists(file)) return null;
+			Object asset;
 			if (type == typeof(AudioClip))
 			{
 				byte[] wav = File.ReadAllBytes(file);
@@ -353,7 +350,6 @@ namespace UnityEngine
 				asset = (Object)System.Text.Json.JsonSerializer.Deserialize(File.ReadAllText(file), type, new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
 			}
 			asset.name = Path.GetFileName(path);
-			loaded[file] = asset;
 			return asset;
 		}
 	}
@@ -363,9 +359,10 @@ namespace UnityEngine
 	{
 		static System.Net.Http.HttpClient client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 
+		byte[] bytes;
+
 		public bool isDone { get { return true; } }
 		public string error { get; private set; }
-		public byte[] bytes { get; private set; }
 		public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { return bytes == null ? null : Texture2D.Decode(bytes); } }
 

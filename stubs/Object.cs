@@ -47,7 +47,7 @@ namespace UnityEngine
 		// Copies a GameObject with its children and components, their fields pointing at the copies.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original is Component c ? c.gameObject : (GameObject)original;
+			GameObject source = (GameObject)original;
 			Dictionary<Object, Object> copies = new Dictionary<Object, Object>();
 			GameObject copy = source.CloneTree(null, copies);
 			copy.name = source.name + "(Clone)";
@@ -64,7 +64,7 @@ namespace UnityEngine
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
 			Host.AwakeTree(copy);
-			return original is Component ? copy.GetComponent(original.GetType()) : copy;
+			return copy;
 		}
 	}
 
@@ -287,7 +287,6 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 

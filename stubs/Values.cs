@@ -127,9 +127,7 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
 		public float distance;
-		public Collider collider;
 	}
 
 	public static class Mathf
