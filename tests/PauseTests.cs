@@ -3,19 +3,10 @@ using Xunit;
 
 public class PauseTests
 {
-	static Play InGame(string platform = "LinuxPlayer")
-	{
-		Play play = new Play(platform);
-		play.Do("wait 0.5");
-		play.Click("btn_memorymode");
-		play.Do("wait 3");
-		return play;
-	}
-
 	[Fact]
 	public void EscapeStopsTimeFadesTheMusicOutAndOpensTheViewAndEscapeAgainResumes()
 	{
-		Play play = InGame();
+		Play play = Play.InGame();
 		AudioSource music = GameObject.Find("backgroundObj").audio;
 		play.Do("key Escape");
 		Assert.Equal(0, Time.timeScale);
@@ -44,7 +35,7 @@ public class PauseTests
 	[InlineData("com_restart", "Game", false)]
 	public void ThePauseViewsButtons(string button, string level, bool goesOn)
 	{
-		Play play = InGame();
+		Play play = Play.InGame();
 		play.Do("key Escape");
 		play.Do("wait 0.5");
 		play.Click("common_root/common_view/" + button);
@@ -63,7 +54,7 @@ public class PauseTests
 	[InlineData("LinuxPlayer", "key Backspace", "Game")]
 	public void ThePauseButtonReturnsToTheTitle(string platform, string action, string level)
 	{
-		Play play = InGame(platform);
+		Play play = Play.InGame(platform);
 		if (action == "click") play.Click("common_root/common_pause");
 		else play.Do(action);
 		play.Do("wait 0.5");

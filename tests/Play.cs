@@ -48,6 +48,16 @@ public class Play
 		Program.Start(new[] { platform, language });
 	}
 
+	// A game in memory mode, its intro over.
+	public static Play InGame(string platform = "LinuxPlayer")
+	{
+		Play play = new Play(platform);
+		play.Do("wait 0.5");
+		play.Click("btn_memorymode");
+		play.Do("wait 3");
+		return play;
+	}
+
 	public string Log { get { return output.ToString(); } }
 
 	public void Do(string command) { Program.Command(command); }

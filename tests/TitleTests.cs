@@ -119,10 +119,7 @@ public class TitleTests
 	[Fact]
 	public void EachTouchModeAnswersOnlyInItsGameStates()
 	{
-		Play play = new Play();
-		play.Do("wait 0.5");
-		play.Click("btn_memorymode");
-		play.Do("wait 3");
+		Play play = Play.InGame();
 		play.Do("key Escape");
 		play.Click("common_root/common_pause");
 		play.Do("wait 0.5");
