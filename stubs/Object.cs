@@ -47,6 +47,7 @@ namespace UnityEngine
 		// Copies a GameObject with its children and components, their fields pointing at the copies.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
+			if (!original) throw new ArgumentException("The object to instantiate is null or destroyed.");
 			GameObject source = (GameObject)original;
 			Dictionary<Object, Object> copies = new Dictionary<Object, Object>();
 			GameObject copy = source.CloneTree(null, copies);

@@ -112,7 +112,8 @@ public class exSpriteAnimation : MonoBehaviour
 		GetComponent<exSprite>().SetSprite(frame.atlas, frame.index, false);
 	}
 
-	void Awake()
+	// In Start, so a clip and flag set after AddComponent still count.
+	void Start()
 	{
 		if (playAutomatically) Play(defaultAnimation);
 	}

@@ -479,9 +479,10 @@ public class com_public
 			ani.defaultAnimation = clip;
 			ani.playAutomatically = true;
 			ani.enabled = true;
-			// Parked off-screen because it only serves as a template for Instantiate; the copies
-			// play the clip and destroy themselves.
+			// Parked off-screen and inactive because it only serves as a template for Instantiate;
+			// the copies are switched on, play the clip and destroy themselves.
 			obj.transform.position = new Vector3(-10000,-10000,0);
+			obj.SetActive(false);
 			
 			common_starAnim = obj;
 		}

@@ -249,7 +249,7 @@ public class com_score_main : MonoBehaviour {
 	        // Removes the placeholder slot sprite for that star, so the flying copy stays in its
 	        // place.
 	        Destroy(scoreStar[ptr]);
-	        Instantiate(com_star_anim,StarEndPos[ptr],this.transform.rotation);
+	        (Instantiate(com_star_anim,StarEndPos[ptr],this.transform.rotation) as GameObject).SetActive(true);
 	
 	        SetStarOne();
 	        com_sound.common_PlaySound("U_069");
