@@ -23,7 +23,13 @@ public class PartsTests
 		com_moveto.InitMoveTo(go, new Vector3(100, 50, 0), 0.5f);
 		com_moveto.InitScaleTo(go, new Vector3(2, 2, 1), 0.5f);
 		com_fadeto.InitFadetoColor(go, 0.5f, 0.2f, 1);
+		GameObject snap = new GameObject("snap");
+		snap.AddComponent<exSprite>();
+		com_moveto.InitScaleTo(snap, new Vector3(2, 2, 1), 0);
+		com_fadeto.InitFadetoColor(snap, 0, 0.2f, 1);
 		play.Do("wait 0.2");
+		Assert.Equal(new Vector3(2, 2, 1), snap.transform.localScale);
+		Assert.Equal(0.2f, snap.GetComponent<exSprite>().color.a, 5);
 		Assert.InRange(go.transform.position.x, 50, 99);
 		Assert.InRange(go.GetComponent<exSprite>().color.a, 0.21f, 0.9f);
 		play.Do("wait 0.5");

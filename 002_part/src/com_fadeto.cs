@@ -64,15 +64,15 @@ void updateBlackColor()
 	if(BlackIsFade == false)
 		return;
 	BlackBeginFrame += Time.deltaTime;
-	// The clamp makes the last frame land exactly on endBlack; Destroy takes effect after this
-	// frame, so the final colour below is still written.
+	// The last frame, the first one for a zero time, lands exactly on endBlack; Destroy takes
+	// effect after this frame, so the final colour below is still written.
 	if(BlackBeginFrame >= BlackEndFrame)
 	{
 		BlackBeginFrame = BlackEndFrame;
 		BlackIsFade = false;
 		Destroy(myself);
 	}
-	float f = CubicEaseOut(BlackBeginFrame / BlackEndFrame) * deltaBlack;
+	float f = (BlackIsFade ? CubicEaseOut(BlackBeginFrame / BlackEndFrame) : 1) * deltaBlack;
 	Color c = BlackExsprite.color;
 	c.a = srcBlack + f;	
 	BlackExsprite.color = c;

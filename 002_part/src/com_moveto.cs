@@ -59,8 +59,7 @@ void updateMoveToFunc()
 	if(moveFlag == false)
 		return;
 	frameCount += Time.deltaTime;
-	// Clamping to frameSum gives p exactly 1 and the target value on the last frame; a zero time
-	// makes frameCount reach it at once.
+	// The last frame, the first one for a zero time, takes p as 1 and so the target value.
 	if(frameCount >= frameSum)
 	{
 		frameCount = frameSum;
@@ -68,7 +67,7 @@ void updateMoveToFunc()
 		//此处需要消耗这个对象
 		Destroy(single);
 	}
-	float f = CubicEaseOut(frameCount / frameSum) ;
+	float f = moveFlag ? CubicEaseOut(frameCount / frameSum) : 1;
 	if(ismoveto){
 		transform.position = srcPostion + deltaVection * f;
 	}else{
