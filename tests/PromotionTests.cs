@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +59,13 @@ public class PromotionTests
 		play.Do("wait 0.1");
 		Assert.Equal(1, read.height);
 		Assert.False(portrait);
+
+		File.WriteAllText(Path.Combine(web, "malformed.json"), "<html>");
+		bool? loaded = null;
+		typeof(Baby2Cache).GetMethod("DownLoadMainFrame", BindingFlags.NonPublic | BindingFlags.Instance, new[] { typeof(string), typeof(Action<bool, JsonData>) })
+			.Invoke(cache, new object[] { Url("malformed.json"), (Action<bool, JsonData>)((result, json) => loaded = result) });
+		play.Do("wait 0.1");
+		Assert.False(loaded);
 	}
 
 	[Fact]

@@ -516,9 +516,15 @@ public class Baby2Cache : MonoBehaviour
         if (www == null || www.error != null) {
             callback (false, null);
         } else {
-            // ToObject can throw on malformed text, and the exception is not caught here, so the
-            // callback would never run.
-            callback (true, JsonMapper.ToObject (RemoveBom (www.text)));
+            // Malformed text fails the download like a web error, so the local copy is used.
+            JsonData json;
+            try {
+                json = JsonMapper.ToObject (RemoveBom (www.text));
+            } catch (System.Exception) {
+                callback (false, null);
+                yield break;
+            }
+            callback (true, json);
         }
     }
 
