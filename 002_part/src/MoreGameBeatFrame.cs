@@ -33,7 +33,7 @@ public class MoreGameBeatFrame : MonoBehaviour
             // asynchronously.
             checkAppInfos ();
 
-            if (apps == null) {
+            if (apps == null || apps.Count == 0) {
                 return;
             }
 

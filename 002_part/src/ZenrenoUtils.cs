@@ -9,15 +9,19 @@ public class ZenrenoUtils {
 		}
 		// Calls a static Java helper with the current activity; the helper must be included in the
 		// Android build.
-		bool result = getZenrenoUtils ().CallStatic<bool> ("isInstallationZenreno", currentActivity ());
-		return result;
+		using (AndroidJavaClass utils = getZenrenoUtils ())
+		using (AndroidJavaObject activity = currentActivity ()) {
+			bool result = utils.CallStatic<bool> ("isInstallationZenreno", activity);
+			return result;
+		}
 	}
 
 	public static AndroidJavaObject currentActivity()
 	{
-		AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject> ("currentActivity");
-		return currentActivity;
+		using (AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
+			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject> ("currentActivity");
+			return currentActivity;
+		}
 	}
 
 	public static AndroidJavaClass getZenrenoUtils ()

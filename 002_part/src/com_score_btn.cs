@@ -4,7 +4,8 @@ using System.Collections;
 public class com_score_btn : LORVEVIK_Button 
 {
 	/// <summary>
-	/// Static, so one press locks every score button until the clicked action has finished.
+	/// Static, so one press locks every score button until the clicked action has finished or the
+	/// button is destroyed.
 	/// </summary>
 	static bool clickdownflag = true;
 	public string image;
@@ -21,6 +22,11 @@ public class com_score_btn : LORVEVIK_Button
 	{
 		// Sets the pressed image through the LORVEVIK_Button base.
 		this.RegisterEvent(image,2);
+	}
+	void OnDestroy()
+	{
+		// A level load can end the wait below before it releases the lock.
+		clickdownflag = true;
 	}
 	void Update()
 	{
