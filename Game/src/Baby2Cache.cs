@@ -620,7 +620,7 @@ public class Baby2Cache : MonoBehaviour
         }
     }
 
-    private string converLocalPathFromUrl (string url)
+    private string convertLocalPathFromUrl (string url)
     {
         return localPath + convertMD5FileName (url);
     }

@@ -500,7 +500,7 @@ public class GameManage : MonoBehaviour {
 		}
 	}
 	
-	private void EnterBoxOpenMOde()
+	private void EnterBoxOpenMode()
 	{
 		state = gameState.open;
 		
@@ -548,7 +548,7 @@ public class GameManage : MonoBehaviour {
 			RaycastHit hit;
 			if (framesObj[curAnswerIndex].collider.Raycast(r, out hit, 1000))
 			{
-				EnterBoxOpenMOde();
+				EnterBoxOpenMode();
 				audio.PlayOneShot(moveAudioClip);
 			}
 

@@ -11,7 +11,7 @@ public abstract class LORVEVIK_ButtonBase : LORVEVIK_TouchMono
 	
 	int ID;
 	
-	bool reallyclcik = false;
+	bool reallyclick = false;
 	
 	public abstract void onHover();
 	public abstract void onClickup();
@@ -82,11 +82,11 @@ public abstract class LORVEVIK_ButtonBase : LORVEVIK_TouchMono
 			sp.SetSprite(text, index_cli , false);
 		}
 		
-		if(!reallyclcik)
+		if(!reallyclick)
 		{
 			onHover();
 		}
-		reallyclcik = true;
+		reallyclick = true;
 	}
 	
 	/// <summary>
@@ -101,12 +101,12 @@ public abstract class LORVEVIK_ButtonBase : LORVEVIK_TouchMono
 			{
 				sp.SetSprite(text, index_cli , false);
 			}
-			if(!reallyclcik)
+			if(!reallyclick)
 			{
 				onHover();
 			}
 			
-			reallyclcik = true;
+			reallyclick = true;
 			
 		}
 		else
@@ -115,7 +115,7 @@ public abstract class LORVEVIK_ButtonBase : LORVEVIK_TouchMono
 			{
 				sp.SetSprite(text, index_src , false);
 			}
-			reallyclcik = false;
+			reallyclick = false;
 		}
 	}
 	
@@ -132,6 +132,6 @@ public abstract class LORVEVIK_ButtonBase : LORVEVIK_TouchMono
 			onClickup();
 		}
 		
-		reallyclcik = false;
+		reallyclick = false;
 	}
 }

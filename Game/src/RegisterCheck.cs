@@ -7,7 +7,7 @@ public class RegisterCheck : MonoBehaviour {
 		// The Java call is made only on Android.
 		if( Application.platform == RuntimePlatform.Android )
 		{
-            RegisterGame.RestartSerVice();
+            RegisterGame.RestartService();
 		}
 	}
 	

@@ -7,7 +7,7 @@ public class RegisterGame {
 	/// Connects an Android Java object to the current Unity activity. It returns true whenever no
 	/// exception is thrown.
 	/// </summary>
-	public static bool RestartSerVice()
+	public static bool RestartService()
 	{
 		using(AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {

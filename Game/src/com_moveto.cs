@@ -1,15 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Eases world position, or local scale when ismoveto is false, toward desPostion over fftime
+/// Eases world position, or local scale when ismoveto is false, toward desPosition over fftime
 /// seconds, then removes itself.
 /// </summary>
 public class com_moveto : MonoBehaviour {
 
-public Vector3 desPostion;
+public Vector3 desPosition;
 public float fftime;
-Vector3 srcPostion;
-Vector3 deltaVection;
+Vector3 srcPosition;
+Vector3 deltaVector;
 float frameCount;
 float frameSum;
 bool moveFlag;
@@ -20,11 +20,11 @@ void Start () {
 	if(ismoveto){
 		// The start value is read in Start, so any movement between AddComponent and the first
 		// frame becomes the starting point.
-		srcPostion = transform.position;
+		srcPosition = transform.position;
 	}else{
-		srcPostion = transform.localScale;
+		srcPosition = transform.localScale;
 	}
-	deltaVection = desPostion  - srcPostion;
+	deltaVector = desPosition  - srcPosition;
 	initMoveToFunc(fftime);
 }
 	
@@ -33,17 +33,17 @@ void Update () {
 	updateMoveToFunc();
 }
 	
-public static void InitMoveTo(GameObject g, Vector3 endPostion, float time)
+public static void InitMoveTo(GameObject g, Vector3 endPosition, float time)
 {
 	com_moveto m =  g.AddComponent<com_moveto>();
-	m.desPostion = endPostion;
+	m.desPosition = endPosition;
 	m.fftime = time;
 	m. ismoveto = true;
 }    
-	public static void InitScaleTo(GameObject g, Vector3 endPostion, float time)
+	public static void InitScaleTo(GameObject g, Vector3 endPosition, float time)
 {
 	com_moveto m =  g.AddComponent<com_moveto>();
-	m.desPostion = endPostion;
+	m.desPosition = endPosition;
 	m.fftime = time;
 	m. ismoveto = false;
 } 
@@ -69,9 +69,9 @@ void updateMoveToFunc()
 	}
 	float f = moveFlag ? CubicEaseOut(frameCount / frameSum) : 1;
 	if(ismoveto){
-		transform.position = srcPostion + deltaVection * f;
+		transform.position = srcPosition + deltaVector * f;
 	}else{
-		transform.localScale = srcPostion + deltaVection * f;
+		transform.localScale = srcPosition + deltaVector * f;
 	}
 }
 

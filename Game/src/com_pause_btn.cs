@@ -14,7 +14,7 @@ public class com_pause_btn : LORVEVIK_Button {
 		MainBtnType,
     }
 
-	public string clickIamge;
+	public string clickImage;
     public PauseBtnType type;
     private com_public pSingleton = com_public.getSingleton();
     
@@ -26,7 +26,7 @@ public class com_pause_btn : LORVEVIK_Button {
 	// Use this for initialization
 	void Start () {
 
-        RegisterEvent(clickIamge, 2);
+        RegisterEvent(clickImage, 2);
 	}
 
     public override void onClickup()

@@ -5,7 +5,7 @@ public class com_pause_main : MonoBehaviour
 	/// <summary>
 	/// Nothing in this class reads these two fields.
 	/// </summary>
-	Vector3 srcPostion,ttoPostion;
+	Vector3 srcPosition,toPosition;
 	public void OnEventEnable()
 	{
 		float sw,sh;

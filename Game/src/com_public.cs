@@ -364,7 +364,7 @@ public class com_public
 		BoxCollider bc = greturn.AddComponent<BoxCollider>() as BoxCollider;
 		bc.size = new Vector3(ex.width,ex.height,0.2f);
 		com_pause_btn cpb = greturn.AddComponent<com_pause_btn>();
-		cpb.clickIamge = image02;
+		cpb.clickImage = image02;
         cpb.type = type;
 	}
 	public static void InitPauseView()
@@ -471,7 +471,7 @@ public class com_public
 	{
 		if(common_starAnim == null)
 		{
-			exSpriteAnimClip clip = getComonStarAnimClip();
+			exSpriteAnimClip clip = getCommonStarAnimClip();
 			GameObject obj = new GameObject("com_anim");
 			exSprite spr = obj.AddComponent<exSprite>();
 			exSpriteAnimation ani = obj.AddComponent<exSpriteAnimation>();
@@ -489,7 +489,7 @@ public class com_public
 		return common_starAnim;
 	}
 	private static exSpriteAnimClip common_StarAnimClip = null;
-	private static exSpriteAnimClip getComonStarAnimClip()
+	private static exSpriteAnimClip getCommonStarAnimClip()
 	{
 		if(common_StarAnimClip == null)
 		{

@@ -26,9 +26,9 @@ public class com_score_main : MonoBehaviour {
 	exSprite BlackExsprite;
 	Vector3 starScaleXishu = Vector3.one;
 	//主要用于数据
-	int howmang_word=0;
-	int howmang_star=-1;
-	int howmang_score=0;
+	int howmany_word=0;
+	int howmany_star=-1;
+	int howmany_score=0;
 
 
     #region 属性
@@ -213,9 +213,9 @@ public class com_score_main : MonoBehaviour {
 	        if(z<0) 	z=0;
 	        else if(z>99999)z=99999;
         	
-	        howmang_word = x;
-	        howmang_star = y;
-	        howmang_score =z;
+	        howmany_word = x;
+	        howmany_star = y;
+	        howmany_score =z;
         }
     #endregion
 
@@ -224,11 +224,11 @@ public class com_score_main : MonoBehaviour {
         int star_ptr=0;
         /// <summary>
         /// Recursive chain: each star ends in OverStarOne, which starts the next one; the closing
-        /// sound plays once star_ptr passes howmang_star.
+        /// sound plays once star_ptr passes howmany_star.
         /// </summary>
         void SetStarOne()
         {
-	        if(star_ptr > howmang_star)
+	        if(star_ptr > howmany_star)
 	        {
 		        com_sound.common_PlaySound("U_070");
 		        return ;
@@ -259,14 +259,14 @@ public class com_score_main : MonoBehaviour {
         {
 	        exSprite expt = scoreWord.GetComponent<exSprite>() as exSprite;
 	        exAtlas eatl = expt.atlas;
-	        expt.SetSprite(eatl,eatl.GetIndexByName(word_str[howmang_word]),false);
+	        expt.SetSprite(eatl,eatl.GetIndexByName(word_str[howmany_word]),false);
         }
         //数字排序
         void SetScoreNum()
         {
 	        int xx = -5;//初始数据
 
-	        int num = howmang_score;
+	        int num = howmany_score;
 	        int ptr = 0; //为0是遍历每一个元素
 	        int[] d = new int[5];//数据
 	        // For 1234 the digits are 0,1,2,3,4; the loop below hides the leading 0.
