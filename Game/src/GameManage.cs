@@ -120,8 +120,8 @@ public class GameManage : MonoBehaviour {
 		
 		for(int i = 0; i < 4; i++)
 		{
-			framesObj[i] = GameObject.Find("frames/frame" + (int)(i + 1));
-			answersObj[i] = GameObject.Find("answers/answer" + (int)(i + 1));
+			framesObj[i] = GameObject.Find("frames/frame" + (i + 1));
+			answersObj[i] = GameObject.Find("answers/answer" + (i + 1));
 		}
 
 		LORVEVIK_TouchUpdate.InitStance();
@@ -414,7 +414,7 @@ public class GameManage : MonoBehaviour {
 			// Each spin begins 0.5 seconds after the previous one ended.
 			if ((Time.time - time > 0.5f) || Mathf.Approximately(Time.time - time, 0.5f))
 			{
-				if ((int)mode == (int)gameMode.memory)
+				if (mode == gameMode.memory)
 				{
 					// Spinning stops once maxSpinTimes is reached. After minSpinTimes, each
 					// further step has a 50% chance of stopping.

@@ -290,9 +290,9 @@ public class com_public
 			exSprite sprite = mainobj.AddComponent<exSprite>();
 			// Frame 0 is the idle image; com_pause swaps to clickimage when pressed.
 			sprite.SetSprite(atlas,atlas.GetIndexByName("com_pause_btn_0"),false);
-			com_pause compa = mainobj.AddComponent<com_pause>() as com_pause;
+			com_pause compa = mainobj.AddComponent<com_pause>();
 			compa.clickimage = "com_pause_btn_1";
-			BoxCollider bc = mainobj.AddComponent<BoxCollider>() as BoxCollider;
+			BoxCollider bc = mainobj.AddComponent<BoxCollider>();
 			bc.center = new Vector3(0,0,0);
 			// The collider matches the sprite size so touch hits cover exactly the visible button.
 			bc.size = new Vector3(sprite.width,sprite.height,0.2f);
@@ -361,7 +361,7 @@ public class com_public
 	{
 		exSprite ex = greturn.AddComponent<exSprite>();
 		ex.SetSprite(text,text.GetIndexByName(image01),false);
-		BoxCollider bc = greturn.AddComponent<BoxCollider>() as BoxCollider;
+		BoxCollider bc = greturn.AddComponent<BoxCollider>();
 		bc.size = new Vector3(ex.width,ex.height,0.2f);
 		com_pause_btn cpb = greturn.AddComponent<com_pause_btn>();
 		cpb.clickImage = image02;
@@ -417,7 +417,7 @@ public class com_public
 			
 			// com_score_main fetches sprites from these arrays in Start, so every slot must be
 			// filled here before the first frame.
-			com_score_main csm =(com_score_main)mainobj.AddComponent<com_score_main>();
+			com_score_main csm = mainobj.AddComponent<com_score_main>();
 			csm.scoreBg = com_bg;
 			csm.scoreBlack = com_black;
 			csm.scoreBtn01 = btn01;
@@ -462,8 +462,8 @@ public class com_public
 		scon.image = image;
 		scon.btntype = type;
 		
-		BoxCollider bc = btn01.AddComponent<BoxCollider>() as BoxCollider;
-		exSprite ex = btn01.GetComponent<exSprite>() as exSprite;
+		BoxCollider bc = btn01.AddComponent<BoxCollider>();
+		exSprite ex = btn01.GetComponent<exSprite>();
 		bc.size = new Vector3(ex.width,ex.height,0.2f);		
 	}
 	private static GameObject common_starAnim = null;

@@ -120,7 +120,7 @@ public class com_score_main : MonoBehaviour {
 		    
 		    //参数
 		    childExsprite = gameObject.GetComponentsInChildren<exSprite>();
-		    BlackExsprite = scoreBlack.GetComponent<exSprite>() as exSprite;
+		    BlackExsprite = scoreBlack.GetComponent<exSprite>();
 		    
 		    InitFadeColor(0.5f);
 		    InitBlack(0.5f);
@@ -257,7 +257,7 @@ public class com_score_main : MonoBehaviour {
         //文本
         void SetScoreWord()
         {
-	        exSprite expt = scoreWord.GetComponent<exSprite>() as exSprite;
+	        exSprite expt = scoreWord.GetComponent<exSprite>();
 	        exAtlas eatl = expt.atlas;
 	        expt.SetSprite(eatl,eatl.GetIndexByName(word_str[howmany_word]),false);
         }
