@@ -500,9 +500,8 @@ public class Baby2Cache : MonoBehaviour
 
     private void DownLoadMainFrame (string url, System.Action<bool, JsonData> callback)
     {
-        MonoBehaviour mono = this;
-        if (mono) {
-            mono.StartCoroutine (DownloadMainframeProcess (url, callback));
+        if (this) {
+            StartCoroutine (DownloadMainframeProcess (url, callback));
         } else {
             callback (false, null);
         }

@@ -11,22 +11,19 @@ public class ZenrenoUtils {
 		// Android build.
 		using (AndroidJavaClass utils = getZenrenoUtils ())
 		using (AndroidJavaObject activity = currentActivity ()) {
-			bool result = utils.CallStatic<bool> ("isInstallationZenreno", activity);
-			return result;
+			return utils.CallStatic<bool> ("isInstallationZenreno", activity);
 		}
 	}
 
 	public static AndroidJavaObject currentActivity()
 	{
 		using (AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
-			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject> ("currentActivity");
-			return currentActivity;
+			return unity.GetStatic<AndroidJavaObject> ("currentActivity");
 		}
 	}
 
 	public static AndroidJavaClass getZenrenoUtils ()
 	{
-		AndroidJavaClass unity = new AndroidJavaClass ("com.talrito.iwawautils.ZenrenoUtils");
-		return unity;
+		return new AndroidJavaClass ("com.talrito.iwawautils.ZenrenoUtils");
 	}
 }

@@ -103,10 +103,8 @@ public class com_public
 	}
 	public static bool IsPause()
 	{
-		bool pausing = true;
 		com_public pack = com_public.getSingleton();
-
-		return pack.ispause==pausing;
+		return pack.ispause;
 	}
 	public static void setPauseFunc(GameObject obj,string func)
 	{

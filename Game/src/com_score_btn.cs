@@ -102,8 +102,7 @@ public class com_score_btn : LORVEVIK_Button
         pSingleton.setReturnTitle();
         if (com_public.CC_ISNEEDLOAD)
         {
-            int l = com_public.getSingleton().titleLevel;
-            Application.LoadLevel(l);
+            Application.LoadLevel(com_public.getSingleton().titleLevel);
         }
     }
 }

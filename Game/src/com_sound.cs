@@ -44,9 +44,7 @@ public class com_sound
     private AudioClip getSoundClip(String str)
     {
         // Looks for clips under a Resources/sound folder.
-        String full = "sound/"+str;
-        AudioClip acli = (Resources.Load(full, typeof(AudioClip))) as AudioClip;
-        return acli;
+        return Resources.Load("sound/"+str, typeof(AudioClip)) as AudioClip;
     }
 
     //-----------方法
