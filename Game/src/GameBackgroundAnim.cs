@@ -42,7 +42,7 @@ public class GameBackgroundAnim : MonoBehaviour {
 		objList[20] = GameObject.Find("answers/answer3");
 		objList[21] = GameObject.Find("answers/answer4");
 		
-		for (int i = 0; i < 22; i++)
+		for (int i = 0; i < objList.Length; i++)
 		{
 			objList[i].renderer.enabled = false;
 		}

@@ -288,8 +288,8 @@ public class GameManage : MonoBehaviour {
 			maxSpinTimes = 6;
 		}
 		
-        propsObj.transform.eulerAngles = new Vector3(0, 0, 0);
-        characterObj.transform.eulerAngles = new Vector3(0, 0, 0);
+        propsObj.transform.eulerAngles = Vector3.zero;
+        characterObj.transform.eulerAngles = Vector3.zero;
 
 		int tempCurCharacterDir;
 		

@@ -291,7 +291,7 @@ public class com_public
 			com_pause compa = mainobj.AddComponent<com_pause>();
 			compa.clickimage = "com_pause_btn_1";
 			BoxCollider bc = mainobj.AddComponent<BoxCollider>();
-			bc.center = new Vector3(0,0,0);
+			bc.center = Vector3.zero;
 			// The collider matches the sprite size so touch hits cover exactly the visible button.
 			bc.size = new Vector3(sprite.width,sprite.height,0.2f);
 			common_PauseBtn = mainobj;
