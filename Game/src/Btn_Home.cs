@@ -29,7 +29,7 @@ public class Btn_Home : LORVEVIK_Button {
 	}
 
 	/// <summary>
-	/// Not called in this file; the name suggests an animation event.
+	/// Called by this button's animation event, to start the memory mode button's animation.
 	/// </summary>
 	void StartBtnMemoryModeAnim()
 	{
